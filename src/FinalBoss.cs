@@ -1,0 +1,6 @@
+/// <summary>
+/// A boss known only by its hits and death; see SimpleBoss.
+/// </summary>
+public class FinalBoss : SimpleBoss<FinalBoss>
+{
+}
