@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +12,15 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string saves = Directory.CreateTempSubdirectory("game-test").FullName;
 
+    /// <summary>A fresh launch: the engine reset, and the game's statics at their defaults.</summary>
     protected GameTest()
     {
         Engine.Reset(saves, "Stage");
+        foreach (Type type in typeof(PlayerController).Assembly.GetTypes())
+            for (Type t = type; t != null && !t.IsGenericTypeDefinition && t.Assembly == type.Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly)
+                        f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
     }
 
     public void Dispose()

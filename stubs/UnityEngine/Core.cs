@@ -21,7 +21,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f)
         {
             if (!obj) return;
-            obj.destroyAt = Math.Min(obj.destroyAt, Time.time + (double)t);
+            obj.destroyAt = Math.Min(obj.destroyAt, Time.timeValue + t);
             Engine.pendingDestroy.Add(obj);
         }
 
