@@ -124,6 +124,14 @@ namespace UnityEngine
                 components[0] = rect;
                 return rect;
             }
+            // As the engine's serializer does, serialized arrays and strings start empty, not null.
+            for (Type t = type; t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(component) == null)
+                    {
+                        if (f.FieldType.IsArray) f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                        else if (f.FieldType == typeof(string)) f.SetValue(component, "");
+                    }
             Attach(component);
             return component;
         }
