@@ -11,11 +11,14 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected readonly string saves = Directory.CreateTempSubdirectory("game-test").FullName;
+    /// <summary>What the stand-ins print (an ad shown, a leaderboard shown) during the test.</summary>
+    protected readonly StringWriter output = new StringWriter();
 
     /// <summary>A fresh launch: the engine reset, and the game's statics at their defaults.</summary>
     protected GameTest()
     {
         Engine.Reset(saves, "Stage");
+        Console.SetOut(output);
         foreach (Type type in typeof(PlayerController).Assembly.GetTypes())
             for (Type t = type; t != null && !t.IsGenericTypeDefinition && t.Assembly == type.Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -27,6 +30,7 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset(saves);
         Directory.Delete(saves, true);
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
     }
 
     /// <summary>Steps the frame loop until the condition holds; fails after the given time.</summary>

@@ -238,8 +238,6 @@ public class MenuTests : GameTest
     [Fact]
     public void TheLeaderboardShowsWhenSignedInAndOtherwiseSignsIn()
     {
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
         Menu();
         Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
         logo.OpenLeaderboard();
@@ -252,6 +250,5 @@ public class MenuTests : GameTest
         Engine.Run(1.1f);
         Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
         Assert.DoesNotContain("Leaderboard", output.ToString());
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
     }
 }
