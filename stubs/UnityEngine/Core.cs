@@ -44,6 +44,15 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>The components of type T on the active objects of the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (GameObject o in Engine.objects)
+                if (o.activeInHierarchy) found.AddRange(o.GetComponents<T>());
+            return found.ToArray();
+        }
+
         /// <summary>A destroyed object equals null and tests false, as in the engine.</summary>
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public static bool operator ==(Object a, Object b)
