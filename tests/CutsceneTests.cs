@@ -123,13 +123,7 @@ public class CutsceneTests : GameTest
         Assert.True(final.player.activeSelf && final.canvas.activeSelf);
         Assert.False(final.batman.activeSelf);
 
-        GameObject hit = Stage.Box("HitBox", "Hit", "Default", 2, 0, 1, 1, true);
-        for (int i = 0; i < 10; i++)
-        {
-            Engine.Step();
-            hit.GetComponent<BoxCollider2D>().enabled = false;
-            hit.GetComponent<BoxCollider2D>().enabled = true;
-        }
+        Hit(final.theWarlock, 10);
         Assert.True(FinalBoss.isDead);
         Watch(() => final.theEnd.activeSelf, new[] { "''I SURE HOPE THAT WAS THE FINAL BATTLE.''" }, final.textField2);
         Assert.Equal(0, final.batman.transform.position.x, 3);

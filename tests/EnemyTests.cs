@@ -48,11 +48,9 @@ public class EnemyTests : GameTest
     /// <summary>A hit from the player's attack box kills the enemy through EnemyDeath.</summary>
     static void Kill(GameObject enemy)
     {
-        GameObject hit = Stage.Box("HitBox", "Hit", "Default", X(enemy), Y(enemy), 0.5f, 0.5f, true);
-        Engine.Step();
+        Hit(enemy, 1);
         Assert.True(enemy.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("EnemyDeath"));
         Assert.DoesNotContain(enemy.GetComponents<Collider2D>(), c => c.enabled);
-        UnityEngine.Object.Destroy(hit);
         Engine.Run(0.6f);
         Assert.True(enemy == null);
     }

@@ -42,4 +42,18 @@ public abstract class GameTest : IDisposable
             Engine.Step();
         }
     }
+
+    /// <summary>The player's attack box strikes the target the given number of times, a frame each.</summary>
+    protected static void Hit(GameObject target, int times)
+    {
+        GameObject hit = Stage.Box("HitBox", "Hit", "Default", 0, 0, 0.5f, 0.5f, true);
+        for (int i = 0; i < times; i++)
+        {
+            hit.transform.position = target.transform.position;
+            hit.GetComponent<BoxCollider2D>().enabled = false;
+            hit.GetComponent<BoxCollider2D>().enabled = true;
+            Engine.Step();
+        }
+        UnityEngine.Object.Destroy(hit);
+    }
 }
