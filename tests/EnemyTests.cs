@@ -504,7 +504,7 @@ public class EnemyTests : GameTest
         Engine.Run(1);
         Assert.False(witch.GetComponent<SpriteRenderer>().enabled);
         Engine.Run(4.5f);
-        Assert.True(witch == null);
+        Assert.True(witch == null && cast == null);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -61,7 +62,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void ThePadMovesThePlayerAndLightsItsArrows()
+    public void ThePadAndTheJoystickMoveThePlayerAndThePadLightsItsArrows()
     {
         PlayerController player = Standing();
         FixedController pad = player.fixedController.GetComponent<FixedController>();
@@ -84,6 +85,15 @@ public class PlayerTests : GameTest
 
         pad.Touching();
         pad.Crouch();
+        Engine.Step();
+        Assert.True(PlayerController.crouch);
+        pad.TouchingFalse();
+
+        player.joystick.OnDrag(new PointerEventData { position = new Vector2(40, 0) });
+        Engine.Run(0.5f);
+        Assert.Equal(x + 1.25f, player.transform.position.x, 1);
+        player.joystick.OnPointerUp(null);
+        player.joystick.OnDrag(new PointerEventData { position = new Vector2(0, -40) });
         Engine.Step();
         Assert.True(PlayerController.crouch);
     }
@@ -134,9 +144,9 @@ public class PlayerTests : GameTest
         jump.PointerEnter();
         Engine.Run(0.3f);
         jump.PointerExit();
-        jump.PointerEnter();
+        Input.PressKey(KeyCode.Space);
         float top = HighestOver(player, 0.4f);
-        jump.PointerExit();
+        Input.ReleaseKey(KeyCode.Space);
         jump.PointerEnter();
         top = System.Math.Max(top, HighestOver(player, 1.5f));
         Assert.InRange(top, standingY + 2.9f, standingY + 3.2f);

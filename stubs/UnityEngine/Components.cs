@@ -42,7 +42,6 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetTrigger(string name) => parameters[name] = true;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
         public void Play(string stateName) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
     }
@@ -102,8 +101,6 @@ namespace UnityEngine
         internal static int frameCount;
         public static float deltaTime { get; private set; }
         public static float timeScale = 1;
-        public static float time => (float)timeValue;
-        public static float unscaledTime => (float)unscaledTimeValue;
 
         internal static void Advance(float step)
         {

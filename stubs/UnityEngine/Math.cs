@@ -134,9 +134,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-
-        public static void InitState(int seed) => random = new System.Random(seed);
+        static readonly System.Random random = new System.Random();
 
         /// <summary>A float in [min, max]; min may be above max.</summary>
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);

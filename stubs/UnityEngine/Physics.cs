@@ -124,7 +124,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public float distance;
-        public Vector2 point;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -178,7 +177,7 @@ namespace UnityEngine
                 float enter = 0, exit = distance;
                 if (!Slab(origin.x, dir.x, b.min.x, b.max.x, ref enter, ref exit) ||
                     !Slab(origin.y, dir.y, b.min.y, b.max.y, ref enter, ref exit) || enter >= best.distance) continue;
-                best = new RaycastHit2D { collider = c, distance = enter, point = origin + dir * enter };
+                best = new RaycastHit2D { collider = c, distance = enter };
             }
             return best.collider == null ? new RaycastHit2D() : best;
         }
