@@ -64,40 +64,39 @@ public static class Program
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
+            if (!player)
+            {
+                Console.WriteLine($"{line}: the stage has ended; scene {SceneManager.GetActiveScene().name}");
+                continue;
+            }
             float seconds = words.Length > 1 ? float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) : 1f;
-            FixedController pad = player ? player.fixedController.GetComponent<FixedController>() : null;
+            FixedController pad = player.fixedController.GetComponent<FixedController>();
             switch (words[0])
             {
                 case "right":
                 case "left":
                     Input.SetAxisRaw("Horizontal", words[0] == "right" ? 1 : -1);
-                    Engine.Run(seconds);
+                    Play(player, seconds);
                     Input.SetAxisRaw("Horizontal", 0);
                     break;
                 case "crouch":
                     pad.Touching();
                     pad.Crouch();
-                    Engine.Run(seconds);
+                    Play(player, seconds);
                     pad.TouchingFalse();
                     break;
                 case "jump":
                     JumpButton jump = GameObject.Find("JumpButton").GetComponent<JumpButton>();
                     jump.PointerEnter();
-                    Engine.Run(0.3f);
+                    Play(player, 0.3f);
                     jump.PointerExit();
                     break;
                 case "hit":
                     GameObject.Find("HitButton").GetComponent<HitButton>().Hit();
-                    Engine.Run(0.3f);
-                    // The swing animation's last frame ends the hit, as the engine would show it.
-                    SpriteRenderer sprite = player.GetComponent<SpriteRenderer>();
-                    sprite.sprite = Stage.Sprite("StandHit_6");
-                    Engine.Step();
-                    sprite.sprite = Stage.Sprite("Idle_0");
-                    Engine.Run(0.2f);
+                    Play(player, 0.5f);
                     break;
                 case "wait":
-                    Engine.Run(seconds);
+                    Play(player, seconds);
                     break;
                 default:
                     Console.WriteLine("unknown command: " + words[0]);
@@ -105,6 +104,25 @@ public static class Program
             }
             Vector3 p = player ? player.transform.position : Vector3.zero;
             Console.WriteLine($"{line}: player {p} grounded {(player && player.GetComponent<Controller2D>().collisions.below)} hearts {PlayerController.hearts} score {(player ? player.score : 0)} boss1 dead {Boss1.isDead} scene {SceneManager.GetActiveScene().name}");
+        }
+    }
+
+    /// <summary>
+    /// Steps the frame loop, doing the engine's part for the hero's animations: a swing reaches its
+    /// last frame after 0.3 s, and a hurt shows its last frame, which end the hit and the hurt.
+    /// </summary>
+    static void Play(PlayerController player, float seconds)
+    {
+        float swing = 0;
+        for (float t = 0; t < seconds - 1e-4f; t += 1f / 60f)
+        {
+            if (player)
+            {
+                swing = PlayerController.hitting ? swing + 1f / 60f : 0;
+                string frame = swing > 0.3f ? "StandHit_6" : PlayerController.damaged ? "Damaged_4" : "Idle_0";
+                player.GetComponent<SpriteRenderer>().sprite = Stage.Sprite(frame);
+            }
+            Engine.Step();
         }
     }
 }
