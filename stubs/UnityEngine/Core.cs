@@ -14,7 +14,7 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] internal double destroyAt = double.PositiveInfinity;
 
-        public virtual string name { get; set; }
+        public string name { get; set; }
 
         /// <summary>Destroys a GameObject (with its children) or a component after t seconds of scaled
         /// time; where a destroy is already pending, the earlier time wins.</summary>
@@ -61,7 +61,7 @@ namespace UnityEngine
             return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
+        public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
     }
 
@@ -133,14 +133,11 @@ namespace UnityEngine
                 components[0] = rect;
                 return rect;
             }
-            // As the engine's serializer does, serialized arrays and strings start empty, not null.
+            // As the engine's serializer does, serialized arrays start empty, not null.
             for (Type t = type; t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(component) == null)
-                    {
-                        if (f.FieldType.IsArray) f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                        else if (f.FieldType == typeof(string)) f.SetValue(component, "");
-                    }
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.FieldType.IsArray && f.GetValue(component) == null)
+                        f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
             Attach(component);
             return component;
         }
@@ -163,7 +160,6 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public string tag { get => go.tag; set => go.tag = value; }
-        public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
     }
