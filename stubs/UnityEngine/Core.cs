@@ -343,19 +343,21 @@ namespace UnityEngine
             running = true;
             Time.Advance(deltaTime);
             foreach (GameObject o in objects.ToArray()) AwakeTree(o);
-            foreach (MonoBehaviour b in Behaviours())
+            // Behaviours made during this step wait for the next one, as they have not started.
+            List<MonoBehaviour> behaviours = Behaviours();
+            foreach (MonoBehaviour b in behaviours)
                 if (b.awoken && !b.started && b.enabled && Live(b))
                 {
                     b.started = true;
                     Send(b, "Start");
                 }
             Physics2D.Simulate(Time.deltaTime);
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
                 if (b.started && b.enabled && Live(b)) Send(b, "Update");
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
                 foreach (Coroutine c in b.coroutines.ToArray())
                     if (!c.done && c.Ready && Live(b)) c.Advance();
-            foreach (MonoBehaviour b in Behaviours()) b.coroutines.RemoveAll(c => c.done);
+            foreach (MonoBehaviour b in behaviours) b.coroutines.RemoveAll(c => c.done);
             foreach (Object o in new List<Object>(pendingDestroy))
                 if (o.destroyAt <= Time.timeValue) DestroyNow(o);
             pendingDestroy.RemoveWhere(o => o.destroyed);
