@@ -33,16 +33,23 @@ public class CameraTests : GameTest
         Engine.Run(0.05f);
     }
 
+    /// <summary>A forward-only camera of the kind that Level1Cam, Level2Cam2 and Level3Cam are: it
+    /// follows the player up to clampRef's right edge, with its back collider and the given bounds.</summary>
+    T ForwardCam<T>(float clampRight, params (string, float)[] bounds) where T : Component
+    {
+        T cam = Cam<T>(0, 0);
+        Stage.Set(cam, "player", player);
+        Stage.Set(cam, "clampRef", Ref(clampRight));
+        Stage.Set(cam, "backCol", Stage.Make("BackCol", 0, 0));
+        foreach (var (field, value) in bounds) Stage.Set(cam, field, value);
+        return cam;
+    }
+
     [Fact]
     public void Level1CamFollowsForwardOnlyAndStopsAtTheStagesEnd()
     {
-        Level1Cam cam = Cam<Level1Cam>(0, 0);
-        GameObject backCol = Stage.Make("BackCol", 0, 0);
-        Stage.Set(cam, "xMax", 100f);
-        Stage.Set(cam, "yMax", 5f);
-        Stage.Set(cam, "player", player);
-        Stage.Set(cam, "clampRef", Ref(30));
-        Stage.Set(cam, "backCol", backCol);
+        Level1Cam cam = ForwardCam<Level1Cam>(30, ("xMax", 100f), ("yMax", 5f));
+        GameObject backCol = (GameObject)Stage.Get(cam, "backCol");
         MoveTo(5, 2);
         AssertCam(5, 2);
         Assert.Equal(5 - halfWidth, backCol.transform.position.x, 3);
@@ -70,12 +77,7 @@ public class CameraTests : GameTest
     [Fact]
     public void Level2Cam2FollowsForwardOnlyAboveThePlayer()
     {
-        Level2Cam2 cam = Cam<Level2Cam2>(0, 0);
-        Stage.Set(cam, "xMax", 100f);
-        Stage.Set(cam, "yMax", 5f);
-        Stage.Set(cam, "player", player);
-        Stage.Set(cam, "clampRef", Ref(30));
-        Stage.Set(cam, "backCol", Stage.Make("BackCol", 0, 0));
+        ForwardCam<Level2Cam2>(30, ("xMax", 100f), ("yMax", 5f));
         MoveTo(6, 1);
         AssertCam(6, 1.6422958f);
         MoveTo(3, 1);
@@ -87,12 +89,7 @@ public class CameraTests : GameTest
     [Fact]
     public void Level3CamPinsItsTopOnceItSinksToTheBottom()
     {
-        Level3Cam cam = Cam<Level3Cam>(0, 0);
-        Stage.Set(cam, "xMax", 100f);
-        Stage.Set(cam, "yMin", -10f);
-        Stage.Set(cam, "player", player);
-        Stage.Set(cam, "clampRef", Ref(60));
-        Stage.Set(cam, "backCol", Stage.Make("BackCol", 0, 0));
+        ForwardCam<Level3Cam>(60, ("xMax", 100f), ("yMin", -10f));
         MoveTo(2, 4);
         Assert.Equal(0, CamPos.y);
         MoveTo(2, -4);
