@@ -318,9 +318,9 @@ public class PocketLogo : MonoBehaviour
                 source.PlayOneShot(buttonClick);
             }
             obj[12].GetComponent<Animator>().speed = 1f;
-            // Records the current values so UnsavedYes can restore them. The controller position
-            // is not recorded.
+            // Records the current values so UnsavedYes can restore them.
             sliderStartValue = slider.value;
+            controllerStartPos = controllerHover.anchoredPosition;
             jumpStartPos = jumpButtonHover.anchoredPosition;
             hitStartPos = hitButtonHover.anchoredPosition;
             StartCoroutine("OpenOptions");
@@ -396,7 +396,8 @@ public class PocketLogo : MonoBehaviour
     IEnumerator CancelNewGame()
     {
         yield return new WaitForSeconds(1f);
-        obj[10].SetActive(true);
+        // Continue comes back only on LoadMenu's condition.
+        obj[10].SetActive(LevelData.LoadLevel() > 0 && LifeData.LoadLife() < 3);
         obj[11].SetActive(true);
         obj[12].SetActive(true);
         obj[17].SetActive(true);
@@ -449,9 +450,9 @@ public class PocketLogo : MonoBehaviour
     {
         obj[12].GetComponent<Animator>().speed = 0;
         saveWarning.SetActive(false);
-        // Shows Continue again only if a saved level exists. This check does not look at the life
-        // count, unlike LoadMenu.
-        if (LevelData.LoadLevel() > 0)
+        // Shows Continue again only if a saved level exists and the life count is below 3, as
+        // LoadMenu does.
+        if (LevelData.LoadLevel() > 0 && LifeData.LoadLife() < 3)
         {
             obj[10].SetActive(true);
             obj[11].SetActive(true);
@@ -524,6 +525,7 @@ public class PocketLogo : MonoBehaviour
         CloseOptions();
         hitButtonHover.anchoredPosition = hitStartPos;
         jumpButtonHover.anchoredPosition = jumpStartPos;
+        controllerHover.anchoredPosition = controllerStartPos;
         slider.value = sliderStartValue;
     }
 

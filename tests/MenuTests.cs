@@ -105,6 +105,17 @@ public class MenuTests : GameTest
         Menu();
         OpenMenu();
         Assert.False(Shown(10));
+        logo.Options();
+        Engine.Run(1.1f);
+        logo.Back();
+        Assert.True(Shown(11));
+        Assert.False(Shown(10));
+        logo.NewGame();
+        Engine.Run(1.1f);
+        logo.NoNewGame();
+        Engine.Run(1.1f);
+        Assert.True(Shown(11));
+        Assert.False(Shown(10));
     }
 
     [Fact]
@@ -219,6 +230,7 @@ public class MenuTests : GameTest
         Assert.Equal(new Vector2(-179, 66), logo.jumpButtonHover.anchoredPosition);
 
         logo.hitButtonHover.anchoredPosition = new Vector2(5, 5);
+        logo.controllerHover.anchoredPosition = new Vector2(-4.26f, -0.37f);
         logo.slider.value = 20;
         logo.Back();
         Assert.True(logo.saveWarning.activeSelf);
@@ -233,6 +245,7 @@ public class MenuTests : GameTest
         Assert.True(Shown(11));
         Assert.Equal(60, logo.slider.value);
         Assert.Equal(new Vector2(-64.6001f, 66), logo.hitButtonHover.anchoredPosition);
+        Assert.Equal(new Vector2(96.06f, 95.14999f), logo.controllerHover.anchoredPosition);
     }
 
     [Fact]
