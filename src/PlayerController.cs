@@ -60,6 +60,7 @@ public class PlayerController : MonoBehaviour {
         hitting = false;
         crouch = false;
         freeze = false;
+        increaseSpeed = false;
         crouchHitting = false;
         canBeDamaged = true;
         isDead = false;

@@ -272,9 +272,18 @@ public class PlayerTests : GameTest
         Assert.False(PlayerController.increaseSpeed);
         Assert.Equal(2.5f, (float)Stage.Get(player, "moveSpeed"));
 
+        Stage.Box("Slope", "SlopeEnter", "Default", player.transform.position.x, standingY, 2, 2, true);
         Stage.Box("Border", "Border", "Default", player.transform.position.x, 0, 1, 1, true);
         Engine.Run(0.1f);
-        Assert.True(PlayerController.isDead);
+        Assert.True(PlayerController.isDead && PlayerController.increaseSpeed);
+
+        // The stage reloads with the hero who died on the slope; he walks at the normal speed.
+        Input.SetAxisRaw("Horizontal", 0);
+        RunUntil(() => player == null);
+        player = Standing();
+        Input.SetAxisRaw("Horizontal", 1);
+        Engine.Run(1);
+        Assert.InRange(player.transform.position.x, 2.3f, 2.6f);
     }
 
     [Fact]
