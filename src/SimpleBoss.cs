@@ -10,9 +10,9 @@ public class SimpleBoss<T> : MonoBehaviour where T : SimpleBoss<T>
     public static bool isDead;
     public int life = 10;
 
-    void Start()
+    void Awake()
     {
-        // Static, so it is cleared on each load.
+        // Static, so it is cleared on each load, before any Start of the scene reads it.
         isDead = false;
     }
 

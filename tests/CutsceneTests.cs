@@ -89,8 +89,8 @@ public class CutsceneTests : GameTest
         Assert.Equal("StageEntry", SceneManager.GetActiveScene().name);
     }
 
-    [Fact]
-    public void TheFinalSceneTellsTheWarlocksReturnStartsTheFightAndEndsAfterIt()
+    /// <summary>The scene "6-3": the narration, the hero and the warlock, who casts its spell every 0.5 s.</summary>
+    static FinalIntro FinalScene()
     {
         Stage.Camera(0, 0);
         FinalIntro final = Make("FinalIntro", typeof(AudioSource), typeof(FinalIntro)).GetComponent<FinalIntro>();
@@ -103,17 +103,30 @@ public class CutsceneTests : GameTest
         final.batman = Make("Batman", typeof(Animator));
         final.batmanheader = Make("Header", typeof(Animator));
         final.player = Stage.Make("Player", 3, 0, typeof(Animator));
+        final.player.tag = "Player";
         final.theWarlock = Stage.Box("Warlock", "Enemy", "Default", 2, 0, 1, 1, true);
-        final.theWarlock.AddComponent<FinalBoss>();
+        FinalBoss warlock = final.theWarlock.AddComponent<FinalBoss>();
+        warlock.spell = Engine.Prefab(Make("WarlockSpell", typeof(WarlockSpell)));
+        Make("Tail").transform.parent = warlock.spell.transform;
+        warlock.castTime = 0.5f;
         final.textField = Make("Text", typeof(Text)).GetComponent<Text>();
         final.textField2 = Make("Text2", typeof(Text)).GetComponent<Text>();
+        Engine.Step();
+        return final;
+    }
+
+    static WarlockSpell[] Spells() => UnityEngine.Object.FindObjectsOfType<WarlockSpell>();
+
+    [Fact]
+    public void TheFinalSceneTellsTheWarlocksReturnStartsTheFightAndEndsAfterIt()
+    {
+        FinalIntro final = FinalScene();
         string[] expected =
         {
             "''YOU DEFATED YOUR ARCH RIVAL THE SINISTER WARLOCK. PEACEFUL DAYS WILL NOW RETURN.''",
             "''HA! HA! HA!... I HAVE RETURNED!''", "''...WARLOCK!...''", "''YOU THOUGHT YOU DEFEATED ME.",
             "I'M MUCH STRONGER THAN YOU EXPECTED.", "NOW I WILL DESTROY YOU!!''", "''...WHAT!!...''"
         };
-        Engine.Step();
         Assert.False(final.player.activeSelf || final.theWarlock.activeSelf);
         Watch(() => final.faceAnim2.activeSelf, expected, final.textField);
         Assert.False(final.blackBg.activeSelf);
@@ -123,11 +136,30 @@ public class CutsceneTests : GameTest
         Assert.True(final.player.activeSelf && final.canvas.activeSelf);
         Assert.False(final.batman.activeSelf);
 
+        // The warlock's spells come every 0.5 s and fly at the hero; none come after its death.
+        Engine.Run(0.6f);
+        WarlockSpell spell = Assert.Single(Spells());
+        Engine.Run(0.5f);
+        Assert.True(spell.transform.position.x > 2.5f);
+        Assert.Equal(2, Spells().Length);
         Hit(final.theWarlock, 10);
         Assert.True(FinalBoss.isDead);
+        foreach (WarlockSpell cast in Spells()) UnityEngine.Object.Destroy(cast.gameObject);
+        Engine.Run(1.5f);
+        Assert.Empty(Spells());
         Watch(() => final.theEnd.activeSelf, new[] { "''I SURE HOPE THAT WAS THE FINAL BATTLE.''" }, final.textField2);
         Assert.Equal(0, final.batman.transform.position.x, 3);
         Assert.Equal("''I SURE HOPE THAT WAS THE FINAL BATTLE.''", lines[^1]);
         RunUntil(() => SceneManager.GetActiveScene().name == "Entry", 12);
+
+        // Continue at level 6 plays "6-3" again: the narration, then the fight with the warlock alive.
+        SceneManager.LoadScene("6-3");
+        Engine.Step();
+        final = FinalScene();
+        RunUntil(() => final.faceAnim2.activeSelf, 60);
+        FaceTalks(final.faceAnim2);
+        RunUntil(() => final.theWarlock.activeSelf, 60);
+        Assert.False(FinalBoss.isDead);
+        Assert.False(final.batman.activeSelf || final.theEnd.activeSelf);
     }
 }
