@@ -4,7 +4,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The stage's exit. While enableFade is set its fade screen shows; the player dying sets it too.
-/// Touching the exit fades out and loads the next stage's scene.
+/// Touching the exit fades out and loads the next stage's scene 1.5 s later, as the death does, so
+/// an interstitial shown 1 s after the fade appears comes before the next stage.
 /// </summary>
 public class Exit : MonoBehaviour
 {
@@ -38,7 +39,7 @@ public class Exit : MonoBehaviour
 
     IEnumerator LoadNext()
     {
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1.5f);
         SceneManager.LoadSceneAsync(nextScene);
     }
 }

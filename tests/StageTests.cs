@@ -49,6 +49,7 @@ public class StageTests : GameTest
     [Fact]
     public void TouchingTheExitSavesTheScoreFadesAndLoadsTheNextStage()
     {
+        Stage.Make("Ads", 0, 0, typeof(IntAd));
         Stage.Ground(0, -1, 20, 1);
         PlayerController player = Stage.Player(0, 0);
         Exit exit = Stage.Box("Exit", "Exit", "Default", 3, 0, 1, 2, true).AddComponent<Exit>();
@@ -62,8 +63,9 @@ public class StageTests : GameTest
         Assert.Equal(40, ScoreData.LoadScore());
         Engine.Step();
         Assert.True(exit.fadeScreen.activeSelf);
-        Engine.Run(1);
-        Assert.Equal("3-2", SceneManager.GetActiveScene().name);
+        // The ad, made before the exit, finds the fade a frame late and still shows before the next stage.
+        RunUntil(() => SceneManager.GetActiveScene().name == "3-2", 1.6f);
+        Assert.Equal(1, Count("Interstitial shown"));
     }
 
     [Theory]
