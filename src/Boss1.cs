@@ -173,10 +173,9 @@ public class Boss1 : MonoBehaviour {
 			Destroy(GameObject.FindGameObjectWithTag("SoundManager2"));
 		}
 		yield return new WaitForSeconds(1f);
-		// Blinks every 0.05 s while duration runs down by the frame time, so the count depends on
-		// frame rate, not only on the 0.3 s given.
+		// Blinks every 0.05 s for the 0.3 s given.
 		while (duration > 0f) {
-			duration -= Time.deltaTime;
+			duration -= blinkTime;
 			sRenderer.enabled = !sRenderer.enabled;
 			yield return new WaitForSeconds(blinkTime);
 		}

@@ -180,14 +180,13 @@ public class Boss4 : MonoBehaviour
     }
 
     /// <summary>
-    /// Each loop flips visibility and waits blinkTime, but only the frame delta is taken from
-    /// duration, so the blinking lasts longer than duration.
+    /// Each loop flips visibility and waits blinkTime, which is taken from duration.
     /// </summary>
     IEnumerator DoBlinks(float duration, float blinkTime)
     {
         while (duration > 0f)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
             sRenderer.enabled = !sRenderer.enabled;
             yield return new WaitForSeconds(blinkTime);
         }

@@ -311,11 +311,10 @@ public class Boss5 : MonoBehaviour
 
     IEnumerator DoBlinksClone(float duration, float blinkTime)
     {
-        // Flips each clone renderer every 0.05 seconds for about 0.3 seconds of frame time, then
-        // leaves them hidden.
+        // Flips each clone renderer every 0.05 seconds for 0.3 seconds, then leaves them hidden.
         while (duration > 0f)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
             foreach (GameObject go in clones)
             {
                 var sR = go.GetComponent<SpriteRenderer>();
@@ -337,7 +336,7 @@ public class Boss5 : MonoBehaviour
         yield return new WaitForSeconds(2);
         while (duration > 0f)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
             sRenderer.enabled = !sRenderer.enabled;
             yield return new WaitForSeconds(blinkTime);
         }

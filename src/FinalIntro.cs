@@ -28,7 +28,7 @@ public class FinalIntro : MonoBehaviour {
 
     private string currentText = string.Empty;
 
-    private bool startIntro;
+    private bool startIntro, startTalk;
 
     public GameObject colLeft;
     public GameObject colRight;
@@ -131,15 +131,16 @@ public class FinalIntro : MonoBehaviour {
             StartCoroutine("CreatePlayer");
         } 
 
-        // Fires on every frame that sprite is shown; ShowText2 is restarted each time until the
-        // animator's talk trigger moves the face to another sprite.
-        if(faceAnim2.GetComponent<SpriteRenderer>().sprite.name == "WarlockFace2_3"){
+        // Fires the first time that sprite is shown; startTalk keeps ShowText2 from restarting
+        // while it shows or when the face comes back to it.
+        if(!startTalk && faceAnim2.GetComponent<SpriteRenderer>().sprite.name == "WarlockFace2_3"){
             faceAnim2.GetComponent<Animator>().SetTrigger("talk");
             eyes.SetActive(true);
             batman.GetComponent<Animator>().SetTrigger("stand");
             currentText = string.Empty;
             textBg.SetActive(true);
             StartCoroutine("ShowText2");
+            startTalk = true;
         }
 
         // FinalBoss.isDead is static, so deathPlayed keeps Outro from starting again on later

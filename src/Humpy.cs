@@ -70,7 +70,7 @@ public class Humpy : MonoBehaviour {
 
 	void OnCollisionEnter2D(Collision2D other) {
 		// Every collision turns the enemy toward the player and, once started, begins a punch and
-		// jump cycle.
+		// jump cycle anew, in place of one still running.
 		if(GameObject.FindGameObjectWithTag("Player").transform.position.x < transform.position.x){
 			transform.localScale = new Vector3(1f, 1f, 1f);
 		}
@@ -78,6 +78,7 @@ public class Humpy : MonoBehaviour {
 			transform.localScale = new Vector3(-1f, 1f, 1f);
 		}
 		if(canStart){
+			StopCoroutine("JumpAgain");
 			StartCoroutine("JumpAgain");
 		}
 	}

@@ -56,4 +56,14 @@ public class IntAd : MonoBehaviour
         AdRequest yeniTalep = new AdRequest.Builder().Build();
         reklamObjesi.LoadAd(yeniTalep);
     }
+
+    void OnDestroy()
+    {
+        // Releases the ad and its handler when the scene unloads, so they do not pile up per load.
+        if (reklamObjesi != null)
+        {
+            reklamObjesi.OnAdClosed -= this.YeniReklamAl;
+            reklamObjesi.Destroy();
+        }
+    }
 }

@@ -36,6 +36,7 @@ public class Intro : MonoBehaviour
     /// Only when true does Update move batman right each frame; CycleFinish sets it.
     /// </summary>
     private bool canMove;
+    private bool startTalk;
     private AudioSource source;
 
     //Sounds
@@ -93,14 +94,15 @@ public class Intro : MonoBehaviour
             animSpeed += Time.deltaTime;
         }
 
-        // This fires on every frame the sprite is WarlockFace2_3, so ShowText1 can be started more
-        // than once while that frame shows.
-        if (faceAnim2.GetComponent<SpriteRenderer>().sprite.name == "WarlockFace2_3")
+        // The dialogue starts the first time the sprite is WarlockFace2_3; startTalk keeps ShowText1
+        // from starting again while that frame shows or when the face comes back to it.
+        if (!startTalk && faceAnim2.GetComponent<SpriteRenderer>().sprite.name == "WarlockFace2_3")
         {
             faceAnim2.GetComponent<Animator>().SetTrigger("talk");
             eyes.SetActive(true);
             batman.GetComponent<Animator>().SetTrigger("stand");
             StartCoroutine("ShowText1");
+            startTalk = true;
         }
 
         if (canMove == true)

@@ -51,6 +51,7 @@ public class Level6Spike : MonoBehaviour
 		{
 			GetComponent<AudioSource>().enabled = false;
 			StopCoroutine("Cycle");
+			spikeMoved = false;
 		}
 	}
 

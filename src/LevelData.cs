@@ -31,7 +31,7 @@ public static class LevelData
             // Deserialization fails with a SerializationException for any type other than
             // LevelInfo.
             formatter.Binder = new LevelInfoBinder();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             LevelInfo data = formatter.Deserialize(stream) as LevelInfo;
             stream.Close();

@@ -171,7 +171,7 @@ public class PlayerController : MonoBehaviour {
             }
         }
         //if space is released velocity is reduced (low jump)
-        if (Input.GetKeyUp(KeyCode.Space) || (!JumpButton.scaleJump && !JumpButton.doubleJump))
+        if (Input.GetKeyUp(KeyCode.Space) || (!JumpButton.scaleJump && !JumpButton.doubleJump && (!Input.GetKey(KeyCode.Space) || damaged)))
         {
             if (velocity.y > minJumpVelocity)
                 velocity.y = minJumpVelocity;
@@ -464,9 +464,7 @@ public class PlayerController : MonoBehaviour {
     {
         while (duration > 0f)
         {
-            // Time.deltaTime is the last frame's time, not the blink wait, so the loop runs longer
-            // than duration. Blinks are about 0.03 s apart, so on-time depends on frame rate.
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
 
             spriteRenderer.enabled = !spriteRenderer.enabled;
             yield return new WaitForSeconds(blinkTime);

@@ -206,6 +206,10 @@ public class PocketLogo : MonoBehaviour
             skipButton.SetActive(false);
             StopCoroutine("Cycle");
             GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, -300f, 0f);
+            obj[0].SetActive(true);
+            obj[1].SetActive(true);
+            obj[2].SetActive(true);
+            obj[3].SetActive(true);
             obj[4].SetActive(true);
             obj[5].SetActive(true);
             obj[6].SetActive(true);
@@ -527,6 +531,7 @@ public class PocketLogo : MonoBehaviour
         jumpButtonHover.anchoredPosition = jumpStartPos;
         controllerHover.anchoredPosition = controllerStartPos;
         slider.value = sliderStartValue;
+        saved = true;
     }
 
     public void UnsavedNo()

@@ -30,7 +30,7 @@ static class SaveFile
         }
         BinaryFormatter formatter = new BinaryFormatter();
         formatter.Binder = new OnlyBinder<T>();
-        FileStream stream = new FileStream(path, FileMode.Open);
+        using FileStream stream = new FileStream(path, FileMode.Open);
         T data = formatter.Deserialize(stream) as T;
         stream.Close();
         return data;

@@ -59,7 +59,7 @@ public class Warlock : MonoBehaviour
         {
             if (moveUp)
             {
-                // Rises to local y 2.45, then sinks toward 2 at the slower speed of 0.5.
+                // Rises to local y 2.45, then bobs between it and 2 at the slower speed of 0.5.
                 transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(transform.localPosition.x, 2.45f), speed * Time.deltaTime);
             }
             else if (!moveUp)
@@ -73,7 +73,7 @@ public class Warlock : MonoBehaviour
                 speed = 0.5f;
                 moveUp = false;
             }
-            else if (transform.localPosition.y == 1.83f)
+            else if (transform.localPosition.y == 2f)
                 moveUp = true;
         }
 
@@ -157,11 +157,9 @@ public class Warlock : MonoBehaviour
 
     IEnumerator FadeIn(float duration, float blinkTime)
     {
-        // Each step subtracts only one frame's deltaTime while waiting blinkTime, so the blink
-        // runs longer than the given duration.
         while (duration > 0f)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
             sRenderer.enabled = !sRenderer.enabled;
             yield return new WaitForSeconds(blinkTime);
         }
@@ -173,7 +171,7 @@ public class Warlock : MonoBehaviour
     {
         while (duration > 0f)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
             sRenderer.enabled = !sRenderer.enabled;
             yield return new WaitForSeconds(blinkTime);
         }

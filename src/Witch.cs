@@ -74,11 +74,9 @@ public class Witch : MonoBehaviour
     {
         GetComponent<AudioSource>().PlayOneShot(appearClip);
 
-        // Duration drops by one frame's time per 0.03-second wait, so the real blink length
-        // depends on frame rate.
         while (duration > 0)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
 
             spriteRenderer.enabled = !spriteRenderer.enabled;
 
@@ -114,7 +112,7 @@ public class Witch : MonoBehaviour
     {
         while (duration > 0)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
 
             spriteRenderer.enabled = !spriteRenderer.enabled;
 

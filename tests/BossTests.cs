@@ -239,12 +239,13 @@ public class BossTests : GameTest
         RunUntil(() => boss.transform.position.y == 2.45f);
         Assert.False(boss.GetComponent<BoxCollider2D>().enabled);
         RunUntil(() => boss.GetComponent<BoxCollider2D>().enabled);
+        RunUntil(() => boss.transform.position.y == 2);
         RunUntil(() => All<SparkMain>().Length > 0);
-        Assert.Equal(2, boss.transform.position.y);
+        Assert.Equal(2.05f, boss.transform.position.y, 3);
         Assert.True(boss.GetComponent<Animator>().GetBool("shooting"));
         RunUntil(() => All<SparkEnd>().Length > 0);
         Assert.InRange(All<SparkEnd>()[0].transform.position.x, 6, 7);
-        Assert.All(All<SparkDiagonal>(), d => Assert.Equal(0.2f, d.transform.position.y, 3));
+        Assert.All(All<SparkDiagonal>(), d => Assert.Equal(-0.25f, d.transform.position.y, 3));
         RunUntil(() => !boss.GetComponent<BoxCollider2D>().enabled);
         Assert.Empty(All<SparkEnd>());
         RunUntil(() => boss.GetComponent<BoxCollider2D>().enabled);
@@ -252,7 +253,7 @@ public class BossTests : GameTest
 
         RunUntil(() => All<SparkMain>().Length > 0);
         Hit(boss, 15);
-        Engine.Step();
+        Engine.Run(0.1f);
         Assert.Empty(All<SparkMain>().Concat<MonoBehaviour>(All<SparkStraight>()).Concat(All<SparkDiagonal>()));
         Assert.True(boss.GetComponent<Animator>().GetBool("death1"));
         Assert.False(music.enabled);

@@ -235,6 +235,11 @@ public class CameraTests : GameTest
         MoveTo(8, 0);
         Assert.True(anim.GetBool("stop"));
         Assert.False(spike.GetComponent<AudioSource>().enabled);
+
+        // Leaving before the fall ends and coming back shakes it again.
+        anim.SetBool("shake", false);
+        MoveTo(3, 0);
+        Assert.True(anim.GetBool("shake"));
     }
 
     [Fact]

@@ -32,13 +32,21 @@ public class CutsceneTests : GameTest
         }, 60);
     }
 
-    /// <summary>The talking face reaches the frame the dialogue waits for, as its animation would show it.</summary>
-    static void FaceTalks(GameObject face)
+    /// <summary>The talking face shows the frame the dialogue waits for, as its animation would show
+    /// it, and comes back to it while the first line types into the field: the line goes on.</summary>
+    static void FaceTalks(GameObject face, Text field)
     {
         RunUntil(() => face.activeSelf);
-        face.GetComponent<SpriteRenderer>().sprite = Stage.Sprite("WarlockFace2_3");
-        Engine.Step();
-        face.GetComponent<SpriteRenderer>().sprite = Stage.Sprite("WarlockFace2_4");
+        string typed = string.Empty;
+        foreach (float seconds in new[] { 0.5f, 0.2f })
+        {
+            face.GetComponent<SpriteRenderer>().sprite = Stage.Sprite("WarlockFace2_3");
+            Engine.Run(0.1f);
+            face.GetComponent<SpriteRenderer>().sprite = Stage.Sprite("WarlockFace2_4");
+            Engine.Run(seconds);
+            Assert.StartsWith(typed, field.text);
+            typed = field.text;
+        }
     }
 
     static Intro IntroScene()
@@ -62,7 +70,7 @@ public class CutsceneTests : GameTest
         Intro intro = IntroScene();
         Engine.Run(2.05f);
         Assert.True(intro.tvStatic.activeSelf);
-        FaceTalks(intro.faceAnim2);
+        FaceTalks(intro.faceAnim2, intro.textField);
         Assert.True(intro.eyes.activeSelf);
         string[] expected =
         {
@@ -130,7 +138,7 @@ public class CutsceneTests : GameTest
         Assert.False(final.player.activeSelf || final.theWarlock.activeSelf);
         Watch(() => final.faceAnim2.activeSelf, expected, final.textField);
         Assert.False(final.blackBg.activeSelf);
-        FaceTalks(final.faceAnim2);
+        FaceTalks(final.faceAnim2, final.textField2);
         Watch(() => final.theWarlock.activeSelf, expected, final.textField2);
         Assert.Equal(expected, lines);
         Assert.True(final.player.activeSelf && final.canvas.activeSelf);
@@ -157,7 +165,7 @@ public class CutsceneTests : GameTest
         Engine.Step();
         final = FinalScene();
         RunUntil(() => final.faceAnim2.activeSelf, 60);
-        FaceTalks(final.faceAnim2);
+        FaceTalks(final.faceAnim2, final.textField2);
         RunUntil(() => final.theWarlock.activeSelf, 60);
         Assert.False(FinalBoss.isDead);
         Assert.False(final.batman.activeSelf || final.theEnd.activeSelf);

@@ -272,6 +272,23 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void HumpyHittingAWallInTheAirStillJumpsOnceOnLanding()
+    {
+        Stage.Ground(-1.5f, 2, 1, 5);
+        GameObject humpy = Enemy<Humpy>(0, 0, body: true);
+        Child(humpy, "Fist", -0.5f, 0);
+        Engine.Run(0.5f);
+        PlayerAt(3);
+        float top = 0;
+        for (float t = 0; t < 4; t += 1f / 60f)
+        {
+            Engine.Step();
+            top = Math.Max(top, Y(humpy));
+        }
+        Assert.InRange(top, 1.5f, 1.8f);
+    }
+
+    [Fact]
     public void ScorpionFallsWhenWokenAndHopsOnTheGround()
     {
         GameObject scorpion = Enemy<Scorpion>(0, 3, body: true);

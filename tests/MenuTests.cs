@@ -81,10 +81,8 @@ public class MenuTests : GameTest
         logo.Skip();
         Assert.False(Shown(4));
         logo.Skip();
-        Assert.All(logo.obj.Skip(4).Take(6), o => Assert.True(o.activeSelf));
+        Assert.All(logo.obj.Take(10), o => Assert.True(o.activeSelf));
         Assert.False(logo.skipButton.activeSelf);
-        Engine.Run(6);
-        Assert.False(Shown(2));
     }
 
     [Fact]

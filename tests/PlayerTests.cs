@@ -134,6 +134,10 @@ public class PlayerTests : GameTest
         jump.PointerExit();
         float low = HighestOver(player, 1.2f);
         Assert.InRange(low - standingY, 1.6f, held - standingY - 0.15f);
+
+        // Space held jumps as high as the held button.
+        Input.PressKey(KeyCode.Space);
+        Assert.Equal(held, HighestOver(player, 1.2f), 2);
     }
 
     [Fact]
@@ -235,10 +239,10 @@ public class PlayerTests : GameTest
         Assert.True(Blinked(player));
 
         enemy.transform.position = player.transform.position;
-        Engine.Run(1);
+        Engine.Run(0.4f);
         Assert.Equal(4, PlayerController.hearts);
-        // Once the blinking ends, an enemy still touching the hero hits again.
-        Engine.Run(1.5f);
+        // Once the blinking ends, after about its 1 s, an enemy still touching the hero hits again.
+        Engine.Run(0.25f);
         Assert.Equal(3, PlayerController.hearts);
     }
 

@@ -121,21 +121,31 @@ namespace UnityEngine
 
     public enum KeyCode { None, Space, A, D }
 
-    /// <summary>Input as the host gives it: axes, keys pressed or released for the next frame, and
-    /// the pointer position in screen pixels.</summary>
+    /// <summary>Input as the host gives it: axes, keys pressed or released for the next frame (and
+    /// held until released), and the pointer position in screen pixels.</summary>
     public static class Input
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
 
         public static float GetAxisRaw(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static bool GetKey(KeyCode key) => held.Contains(key);
 
         public static void SetAxisRaw(string axisName, float value) => axes[axisName] = value;
-        public static void PressKey(KeyCode key) => down.Add(key);
-        public static void ReleaseKey(KeyCode key) => up.Add(key);
+        public static void PressKey(KeyCode key)
+        {
+            down.Add(key);
+            held.Add(key);
+        }
+
+        public static void ReleaseKey(KeyCode key)
+        {
+            up.Add(key);
+            held.Remove(key);
+        }
 
         internal static void EndFrame()
         {
@@ -146,6 +156,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             axes.Clear();
+            held.Clear();
             EndFrame();
             mousePosition = Vector3.zero;
         }

@@ -16,8 +16,9 @@ namespace UnityEngine
 
         public string name { get; set; }
 
-        /// <summary>Destroys a GameObject (with its children) or a component after t seconds of scaled
-        /// time; where a destroy is already pending, the earlier time wins.</summary>
+        /// <summary>Destroys a GameObject (with its children, whose behaviours get OnDestroy) or a
+        /// component after t seconds of scaled time; where a destroy is already pending, the earlier
+        /// time wins.</summary>
         public static void Destroy(Object obj, float t = 0f)
         {
             if (!obj) return;
@@ -443,6 +444,8 @@ namespace UnityEngine
                 return;
             }
             var o = (GameObject)obj;
+            foreach (Component component in o.components.ToArray())
+                if (component is MonoBehaviour b && b.awoken) Send(b, "OnDestroy");
             EndCoroutines(o);
             foreach (Transform child in o.transform.children.ToArray()) DestroyNow(child.gameObject);
             o.transform.parentT?.children.Remove(o.transform);
