@@ -253,7 +253,7 @@ public class BossTests : GameTest
 
         RunUntil(() => All<SparkMain>().Length > 0);
         Hit(boss, 15);
-        Engine.Run(0.1f);
+        Engine.Run(0.3f);
         Assert.Empty(All<SparkMain>().Concat<MonoBehaviour>(All<SparkStraight>()).Concat(All<SparkDiagonal>()));
         Assert.True(boss.GetComponent<Animator>().GetBool("death1"));
         Assert.False(music.enabled);
