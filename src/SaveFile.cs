@@ -31,9 +31,7 @@ static class SaveFile
         BinaryFormatter formatter = new BinaryFormatter();
         formatter.Binder = new OnlyBinder<T>();
         using FileStream stream = new FileStream(path, FileMode.Open);
-        T data = formatter.Deserialize(stream) as T;
-        stream.Close();
-        return data;
+        return formatter.Deserialize(stream) as T;
     }
 
     private sealed class OnlyBinder<T> : SerializationBinder
