@@ -5,7 +5,7 @@ using UnityEngine;
 public class Sewer : MonoBehaviour
 {
     private Animator anim;
-    private bool isCrated;
+    private bool isCreated;
     private bool canStart;
 
     [SerializeField] private GameObject golem;
@@ -14,7 +14,7 @@ public class Sewer : MonoBehaviour
 
     private void Start()
     {
-        isCrated = true;
+        isCreated = true;
         canStart = false;
         vol = 0;
         anim = transform.GetChild(0).GetComponent<Animator>();
@@ -35,7 +35,7 @@ public class Sewer : MonoBehaviour
             // first sighting.
             if (!canStart)
             {
-                isCrated = false;
+                isCreated = false;
                 canStart = true;
             }
         }
@@ -47,10 +47,10 @@ public class Sewer : MonoBehaviour
 
         // The collider is active in every animator state except the idle mask state.
         GetComponent<BoxCollider2D>().enabled = !anim.GetCurrentAnimatorStateInfo(0).IsName("SewerMaskIdle");
-        if (!isCrated)
+        if (!isCreated)
         {
             StartCoroutine("Cycle");
-            isCrated = true;
+            isCreated = true;
         }
 
         // Sewers that fall more than one unit behind the backCol object are destroyed.
@@ -61,7 +61,7 @@ public class Sewer : MonoBehaviour
     }
 
     /// <summary>
-    /// One spawn cycle: drop, two golems from child 1, hide, restart, then clearing isCrated lets
+    /// One spawn cycle: drop, two golems from child 1, hide, restart, then clearing isCreated lets
     /// Update start the next cycle about 5.6 seconds after this one began.
     /// </summary>
     IEnumerator Cycle()
@@ -78,6 +78,6 @@ public class Sewer : MonoBehaviour
         yield return new WaitForSeconds(.5f);
         anim.SetTrigger("restart");
         yield return new WaitForSeconds(2.5f);
-        isCrated = false;
+        isCreated = false;
     }
 }
