@@ -29,9 +29,9 @@ public class BeamDragon : MonoBehaviour
 
     void Update()
     {
-        Collider2D box = Physics2D.OverlapCircle(transform.position, 4f, LayerMask.GetMask("Player"));
+        Collider2D playerFound = Physics2D.OverlapCircle(transform.position, 4f, LayerMask.GetMask("Player"));
 
-        if (box)
+        if (playerFound)
         {
             // The beam only fires while the player is lower; isCreated keeps one Shoot running
             // until its 2 second wait ends.

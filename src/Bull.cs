@@ -42,7 +42,7 @@ public class Bull : MonoBehaviour
     {
         // Grounded when Ground is within 0.72 units below; otherwise the bull moves diagonally
         // down.
-        bool check = Physics2D.Raycast(transform.position, Vector2.down, 0.72f, LayerMask.GetMask("Ground"));
+        bool grounded = Physics2D.Raycast(transform.position, Vector2.down, 0.72f, LayerMask.GetMask("Ground"));
 
         if (canMove)
         {
@@ -50,16 +50,16 @@ public class Bull : MonoBehaviour
             {
                 // The ray starts 0.1 above the collider's bottom; a wall within 0.5 ahead makes
                 // the bull climb diagonally up.
-                bool cond = Physics2D.Raycast(new Vector2(transform.position.x,GetComponent<BoxCollider2D>().bounds.min.y+0.1f), Vector2.left, 0.5f, LayerMask.GetMask("Ground"));
+                bool wallAhead = Physics2D.Raycast(new Vector2(transform.position.x,GetComponent<BoxCollider2D>().bounds.min.y+0.1f), Vector2.left, 0.5f, LayerMask.GetMask("Ground"));
 
-                if (!cond)
+                if (!wallAhead)
                 {
-                    if (check)
+                    if (grounded)
                         transform.Translate(Vector2.left * enemyDeath.speed * Time.deltaTime);
-                    else if (!check)
+                    else if (!grounded)
                         transform.Translate(new Vector2(-1f, -1f) * enemyDeath.speed * Time.deltaTime);
                 }
-                else if (cond)
+                else if (wallAhead)
                 {
                     transform.Translate(new Vector2(-1f, 1f) * enemyDeath.speed * Time.deltaTime);
                 }
@@ -70,16 +70,16 @@ public class Bull : MonoBehaviour
                 if (transform.position.x > 99.5f)
                     transform.localScale = new Vector3(1, 1, 1);
 
-                bool cond = Physics2D.Raycast(new Vector2(transform.position.x, GetComponent<BoxCollider2D>().bounds.min.y+0.1f), Vector2.right, 0.5f, LayerMask.GetMask("Ground"));
+                bool wallAhead = Physics2D.Raycast(new Vector2(transform.position.x, GetComponent<BoxCollider2D>().bounds.min.y+0.1f), Vector2.right, 0.5f, LayerMask.GetMask("Ground"));
 
-                if (!cond)
+                if (!wallAhead)
                 {
-                    if (check)
+                    if (grounded)
                         transform.Translate(Vector2.right * enemyDeath.speed * Time.deltaTime);
-                    else if (!check)
+                    else if (!grounded)
                         transform.Translate(new Vector2(1f, -1f) * enemyDeath.speed * Time.deltaTime);
                 }
-                else if(cond)
+                else if(wallAhead)
                 {
                     transform.Translate(new Vector2(1, 1) * enemyDeath.speed * Time.deltaTime);
                     

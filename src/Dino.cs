@@ -43,9 +43,9 @@ public class Dino : MonoBehaviour
 
     void Movement()
     {
-        bool check = Physics2D.Raycast(transform.position, Vector2.down, 0.72f, LayerMask.GetMask("Ground"));
+        bool grounded = Physics2D.Raycast(transform.position, Vector2.down, 0.72f, LayerMask.GetMask("Ground"));
 
-        bool cond = Physics2D.Raycast(new Vector2(transform.position.x, GetComponent<BoxCollider2D>().bounds.min.y+0.1f), Vector2.left, 0.5f, LayerMask.GetMask("Ground"));
+        bool wallAhead = Physics2D.Raycast(new Vector2(transform.position.x, GetComponent<BoxCollider2D>().bounds.min.y+0.1f), Vector2.left, 0.5f, LayerMask.GetMask("Ground"));
 
         // Within 6 units the roar volume is full; outside it fades by one per second.
         bool overlap = Physics2D.OverlapCircle(transform.position, 6, LayerMask.GetMask("Player"));
@@ -69,14 +69,14 @@ public class Dino : MonoBehaviour
 
         if (canMove)
         {
-            if (!cond)
+            if (!wallAhead)
             {
-                if (check)
+                if (grounded)
                     transform.Translate(Vector2.left * enemyDeath.speed * Time.deltaTime);
-                else if (!check)
+                else if (!grounded)
                     transform.Translate(new Vector2(-1f, -1f) * enemyDeath.speed * Time.deltaTime);
             }
-            else if (cond)
+            else if (wallAhead)
             {
                 transform.Translate(new Vector2(-1, 1) * enemyDeath.speed * Time.deltaTime);
             }

@@ -23,14 +23,14 @@ public class Hydra : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool check = Physics2D.OverlapCircle(transform.position, 5, LayerMask.GetMask("Player"));
+        bool playerFound = Physics2D.OverlapCircle(transform.position, 5, LayerMask.GetMask("Player"));
         // Screen-space origin gives the left camera edge; the viewport x of 1 gives the right
         // edge.
         float left = Camera.main.ScreenToWorldPoint(Vector3.zero).x;
         float right = Camera.main.ViewportToWorldPoint(new Vector3(1,1,Camera.main.nearClipPlane)).x;
             
 
-        if (check)
+        if (playerFound)
         {
             // Shoots only when the player is below it, at most once per 3-second Shoot.
             if (GameObject.FindGameObjectWithTag("Player").transform.position.y < transform.position.y && !isCreated)

@@ -20,9 +20,9 @@ public class HydraLightning : MonoBehaviour
     {
         // While no Ground is within 0.1 below, it spawns one effect at objPos; isCreated limits it
         // to one per beam.
-        bool check = Physics2D.Raycast(transform.position, Vector3.down, 0.1f, LayerMask.GetMask("Ground"));
+        bool grounded = Physics2D.Raycast(transform.position, Vector3.down, 0.1f, LayerMask.GetMask("Ground"));
 
-        if (!check && !isCreated)
+        if (!grounded && !isCreated)
         {
             Instantiate(obj, objPos.transform.position, Quaternion.identity);
             isCreated = true;

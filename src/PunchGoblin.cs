@@ -42,13 +42,13 @@ public class PunchGoblin : MonoBehaviour
 
         }
 
-        Collider2D box = Physics2D.OverlapCircle(transform.position, 4f, LayerMask.GetMask("Player"));
-        Collider2D punch = Physics2D.OverlapCircle(transform.position, 2.5f, LayerMask.GetMask("Player"));
+        Collider2D playerFound = Physics2D.OverlapCircle(transform.position, 4f, LayerMask.GetMask("Player"));
+        Collider2D playerClose = Physics2D.OverlapCircle(transform.position, 2.5f, LayerMask.GetMask("Player"));
         bool grounded = Physics2D.Raycast(transform.position, Vector3.down, .5f, LayerMask.GetMask("Ground"));
 
         GameObject player = GameObject.FindGameObjectWithTag("Player");
 
-        if (box)
+        if (playerFound)
         {
             canStart = true;
         }
@@ -60,7 +60,7 @@ public class PunchGoblin : MonoBehaviour
                 if (!canDive)
                 {
                     transform.Translate(Vector3.left * enemyDeath.speed * Time.deltaTime);
-                    if (punch)
+                    if (playerClose)
                     {
                         enemyDeath.speed = 5;
                         // Player x is captured once, so the dive lands where the player was, not

@@ -23,8 +23,8 @@ public class Scorpion : MonoBehaviour
 
     void Update()
     {
-        Collider2D scorpion = Physics2D.OverlapCircle(transform.position, 6f, LayerMask.GetMask("Player"));
-        if (scorpion || startAwake)
+        Collider2D playerFound = Physics2D.OverlapCircle(transform.position, 6f, LayerMask.GetMask("Player"));
+        if (playerFound || startAwake)
         {
             canStart = true;
             rb.gravityScale = 1;

@@ -10,12 +10,12 @@ public class SparkStraight : MonoBehaviour
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         // True when Ground lies within 1 unit below, which switches the chain from falling to
         // running along the floor.
-        bool check = Physics2D.Raycast(transform.position, Vector3.down, 1.0f, LayerMask.GetMask("Ground"));
+        bool grounded = Physics2D.Raycast(transform.position, Vector3.down, 1.0f, LayerMask.GetMask("Ground"));
 
         // Below y = -3.5 the chain stops spawning further pieces.
         if (transform.position.y > -3.5f)
         {
-            if (!check)
+            if (!grounded)
             {
                 // In midair the next piece heads toward the player; if the x positions are exactly
                 // equal nothing spawns and the chain ends.
@@ -27,7 +27,7 @@ public class SparkStraight : MonoBehaviour
                 else if (transform.position.x > player.transform.position.x)
                     Instantiate(spark, transform.GetChild(0).transform.position, Quaternion.identity);
             }
-            else if (check)
+            else if (grounded)
             {
                 // On ground the spawn point is child 1 when the x scale is exactly 1, otherwise
                 // child 2.

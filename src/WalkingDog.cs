@@ -24,9 +24,9 @@ public class WalkingDog : MonoBehaviour
 
     void Update()
     {
-        Collider2D box = Physics2D.OverlapCircle(transform.position, 4f, LayerMask.GetMask("Player"));
+        Collider2D playerFound = Physics2D.OverlapCircle(transform.position, 4f, LayerMask.GetMask("Player"));
 
-        if(box || startAwake)
+        if(playerFound || startAwake)
         {
             canMove = true;
         }
