@@ -27,8 +27,8 @@ public class Level1Cam : MonoBehaviour {
 	void Update () {
 
         // Screen point zero is the bottom-left corner, so backCol follows the camera's left edge.
-        Vector3 frontPos = Camera.main.ScreenToWorldPoint(Vector3.zero);
-        backCol.transform.position = new Vector3(frontPos.x, transform.position.y, 0);
+        Vector3 backPos = Camera.main.ScreenToWorldPoint(Vector3.zero);
+        backCol.transform.position = new Vector3(backPos.x, transform.position.y, 0);
 
         pos = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
 

@@ -17,12 +17,12 @@ public class Level2Cam : MonoBehaviour
 
     private void Start()
     {
-        Vector3 tmpVec = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, Camera.main.nearClipPlane));
-        float tMax = xMaxRef.GetComponent<BoxCollider2D>().bounds.max.x;
+        Vector3 posMax = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, Camera.main.nearClipPlane));
+        float right = xMaxRef.GetComponent<BoxCollider2D>().bounds.max.x;
 
         // Half-width is the gap between the viewport's right edge and the camera centre; e.g. edge
         // 20, half-width 8.9 gives xMax 11.1.
-        xMax = tMax - (tmpVec.x - transform.position.x);
+        xMax = right - (posMax.x - transform.position.x);
     }
 
     private void Update()

@@ -20,12 +20,12 @@ public class Level4Cam : MonoBehaviour
         ////FollowPlayerFromStart
         if(firstFollow)
         {
-            Vector3 tmpVec2 = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
+            Vector3 posMax = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
             float left = firstClampRef.GetComponent<BoxCollider2D>().bounds.min.x;
 
             // Sets xMin so the view's left edge lines up with the left edge of firstClampRef's
             // collider.
-            xMin = left - (transform.position.x - tmpVec2.x);
+            xMin = left - (transform.position.x - posMax.x);
             
             
           // y lower bound is the current camera y, so in this phase the camera only moves up.
@@ -58,11 +58,11 @@ public class Level4Cam : MonoBehaviour
         //SlidingCamToSecondPart
         if(canSlideCam)
         {
-            Vector3 tmpVec = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
-            float Max = lastClampRef.GetComponent<BoxCollider2D>().bounds.max.x;
+            Vector3 posMax = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
+            float right = lastClampRef.GetComponent<BoxCollider2D>().bounds.max.x;
             // Recomputed each frame from lastClampRef, which sets the left limit for the second
             // part.
-            xMin = Max - (transform.position.x - tmpVec.x);
+            xMin = right - (transform.position.x - posMax.x);
             tagChange.tag = "Ground";
             transform.position = new Vector3(Mathf.Clamp(target.transform.position.x, xMin, xMax), Mathf.Clamp(target.transform.position.y, transform.position.y, yMax), transform.position.z);
         }

@@ -24,18 +24,18 @@ public class Level4Cam2 : MonoBehaviour
     {
         if (target.transform.position.x < 16 && firstFollow )
         {
-            Vector3 tmpvec2 = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
+            Vector3 posMax = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
             // xMax puts the view's right edge at the left edge of rightCol.
-            xMax = rightCol.bounds.min.x - (tmpvec2.x - transform.position.x);
+            xMax = rightCol.bounds.min.x - (posMax.x - transform.position.x);
             transform.position = new Vector3(Mathf.Clamp(target.transform.position.x, xMin, xMax), Mathf.Clamp(target.transform.position.y, yMin, yMax), transform.position.z);
         }
         if (!firstFollow)
         {
             yMin = 35.98f;
-            Vector3 tmpVec = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
+            Vector3 posMax = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
             if (!camSlided)
             {
-                xMax=firstRefObj.GetComponent<BoxCollider2D>().bounds.max.x - (tmpVec.x - transform.position.x);
+                xMax=firstRefObj.GetComponent<BoxCollider2D>().bounds.max.x - (posMax.x - transform.position.x);
             }
             // While the background cannot move the left bound is the camera's own x, so it only
             // scrolls forward.
@@ -48,7 +48,7 @@ public class Level4Cam2 : MonoBehaviour
                 
                 // Once the background can move, the left limit comes from leftleftCol and
                 // tagChange's colliders are turned off.
-                xMin = leftleftCol.bounds.min.x + (tmpVec.x - transform.position.x);
+                xMin = leftleftCol.bounds.min.x + (posMax.x - transform.position.x);
                 foreach (var item in tagChange.GetComponents<BoxCollider2D>())
                 {
                     item.enabled = false;
@@ -75,7 +75,7 @@ public class Level4Cam2 : MonoBehaviour
                 if (target.transform.position.x <= transform.position.x)
                 {
                     camSlided = true;
-                    xMax = finalRefObj.GetComponent<BoxCollider2D>().bounds.max.x - (tmpVec.x - transform.position.x);
+                    xMax = finalRefObj.GetComponent<BoxCollider2D>().bounds.max.x - (posMax.x - transform.position.x);
                 }
                 if (camSlided)
                 {

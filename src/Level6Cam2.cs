@@ -57,8 +57,8 @@ public class Level6Cam2 : MonoBehaviour
         // camColRight and camColLeft follow the view's right and left edges to keep the player on
         // screen.
         camColRight.transform.position = new Vector3(pos.x, transform.position.y);
-        Vector3 tmpVec = Camera.main.ScreenToWorldPoint(Vector3.zero);
-        camColLeft.transform.position = new Vector3(tmpVec.x,transform.position.y) ;
+        Vector3 backPos = Camera.main.ScreenToWorldPoint(Vector3.zero);
+        camColLeft.transform.position = new Vector3(backPos.x,transform.position.y) ;
 
         if(follow1)
         {
