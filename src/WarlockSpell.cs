@@ -21,16 +21,16 @@ public class WarlockSpell : MonoBehaviour {
         bool isOnFloor = Physics2D.Raycast(transform.position, Vector2.down, 0.2f, LayerMask.GetMask("Ground"));
 
         if(isOnFloor){
-            GameObject p = Instantiate(spellPop, new Vector3(
+            GameObject pop = Instantiate(spellPop, new Vector3(
             transform.position.x,
             -1.451f,
             0), Quaternion.identity);
-            GameObject p2 = Instantiate(spellPop, new Vector3( 
+            GameObject pop2 = Instantiate(spellPop, new Vector3( 
             transform.GetChild(0).transform.position.x,
             -1.451f,
             0), Quaternion.identity);
-            Destroy(p, 0.3f);
-            Destroy(p2, 0.3f);
+            Destroy(pop, 0.3f);
+            Destroy(pop2, 0.3f);
             Destroy(gameObject);
         }
 
