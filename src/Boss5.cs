@@ -325,8 +325,7 @@ public class Boss5 : MonoBehaviour
 
         foreach (GameObject go in clones)
         {
-            var sR2 = go.GetComponent<SpriteRenderer>();
-            sR2.enabled = false;
+            go.GetComponent<SpriteRenderer>().enabled = false;
         }
     }
 

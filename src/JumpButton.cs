@@ -84,8 +84,7 @@ public class JumpButton : MonoBehaviour {
         {
             doubleJump = false;
         }
-        SpriteState spriteState = new SpriteState();
-        spriteState = GetComponent<Button>().spriteState;
+        SpriteState spriteState = GetComponent<Button>().spriteState;
         // While crouching the button shows the fall sprites, since a press then drops through a
         // platform instead.
         if (PlayerController.crouch)

@@ -293,14 +293,13 @@ public class PocketLogo : MonoBehaviour
             {
                 obj[11].GetComponent<Animator>().speed = 1f;
                 
-                PlayerController lifeData = playerPrefab.GetComponent<PlayerController>();
-                lifeData.life = 0;
-                LifeData.SaveLife(lifeData);
+                PlayerController player = playerPrefab.GetComponent<PlayerController>();
+                player.life = 0;
+                LifeData.SaveLife(player);
 
 
-                PlayerController scoreData = playerPrefab.GetComponent<PlayerController>();
-                scoreData.score = 0;
-                ScoreData.SaveScore(scoreData);
+                player.score = 0;
+                ScoreData.SaveScore(player);
 
 
                 StartCoroutine("LoadNewGame");
@@ -350,18 +349,17 @@ public class PocketLogo : MonoBehaviour
         obj[14].GetComponent<Animator>().speed = 1f;
 
         // Writes level 0 through the prefab component, which LevelData then saves.
-        FadeScreen levelData = fadeScreenPrefab.GetComponent<FadeScreen>();
-        levelData.levelNo = 0;
-        LevelData.SaveLevel(levelData);
+        FadeScreen fadeScreen = fadeScreenPrefab.GetComponent<FadeScreen>();
+        fadeScreen.levelNo = 0;
+        LevelData.SaveLevel(fadeScreen);
 
-        PlayerController lifeData = playerPrefab.GetComponent<PlayerController>();
-        lifeData.life = 0;
-        LifeData.SaveLife(lifeData);
+        PlayerController player = playerPrefab.GetComponent<PlayerController>();
+        player.life = 0;
+        LifeData.SaveLife(player);
 
 
-        PlayerController scoreData = playerPrefab.GetComponent<PlayerController>();
-        scoreData.score = 0;
-        ScoreData.SaveScore(scoreData);
+        player.score = 0;
+        ScoreData.SaveScore(player);
 
         StartCoroutine("LoadNewGame");
     }

@@ -16,8 +16,7 @@ public class SoundButton : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        SpriteState spriteState = new SpriteState();
-        spriteState = GetComponent<Button>().spriteState;
+        SpriteState spriteState = GetComponent<Button>().spriteState;
         // Only volumes of exactly 0 or 1 change the icon; any other volume keeps the current
         // sprites.
         if(AudioListener.volume == 0)

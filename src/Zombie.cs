@@ -23,8 +23,7 @@ public class Zombie : MonoBehaviour
 
     void Update()
     {
-        int layerMask = LayerMask.GetMask("Player");
-        playerFound = Physics2D.OverlapCircle(transform.position, 7f, layerMask);
+        playerFound = Physics2D.OverlapCircle(transform.position, 7f, LayerMask.GetMask("Player"));
 
         // canMove never resets, so the zombie keeps walking after the player leaves.
         if (playerFound)
