@@ -242,9 +242,7 @@ public class PocketLogo : MonoBehaviour
         obj[9].SetActive(false);
         GetComponent<Image>().enabled = false;
 
-        // Continue is offered only when a level was saved and the life count is below 3; otherwise
-        // its button stays hidden.
-        if (LevelData.LoadLevel() > 0 && LifeData.LoadLife() < 3)
+        if (CanContinue())
         {
             obj[10].SetActive(true);
             yield return new WaitForSeconds(0.5f);
@@ -395,11 +393,19 @@ public class PocketLogo : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Continue is offered only when a level was saved and the life count is below 3; otherwise
+    /// its button stays hidden.
+    /// </summary>
+    bool CanContinue()
+    {
+        return LevelData.LoadLevel() > 0 && LifeData.LoadLife() < 3;
+    }
+
     IEnumerator CancelNewGame()
     {
         yield return new WaitForSeconds(1f);
-        // Continue comes back only on LoadMenu's condition.
-        obj[10].SetActive(LevelData.LoadLevel() > 0 && LifeData.LoadLife() < 3);
+        obj[10].SetActive(CanContinue());
         obj[11].SetActive(true);
         obj[12].SetActive(true);
         obj[17].SetActive(true);
@@ -452,9 +458,7 @@ public class PocketLogo : MonoBehaviour
     {
         obj[12].GetComponent<Animator>().speed = 0;
         saveWarning.SetActive(false);
-        // Shows Continue again only if a saved level exists and the life count is below 3, as
-        // LoadMenu does.
-        if (LevelData.LoadLevel() > 0 && LifeData.LoadLife() < 3)
+        if (CanContinue())
         {
             obj[10].SetActive(true);
             obj[11].SetActive(true);
